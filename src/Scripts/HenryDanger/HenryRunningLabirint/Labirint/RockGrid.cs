@@ -1,0 +1,7 @@
+using EduUtils.GameUtil;
+using UnityEngine;
+
+public class RockGrid : GridRepGenereic<RockCell,RockCellArray>
+{
+
+}
