@@ -33,7 +33,7 @@ public class Chicken : ObjectSequence
 		body = CurrentChild.transform.GetChild(1).gameObject;
 	}
 
-	public void Jump(Vector3 jumpPosition, bool makeAnimation) {
+	public void Jump(Vector3 jumpPosition, bool makeAnimation = false) {
 		state = State.JUMPING;
 
 		transform.DOJump (jumpPosition, jumpPower, 1, jumpDuration).SetEase (jumpEasy).OnComplete (() => {

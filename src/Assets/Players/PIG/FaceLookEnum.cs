@@ -1,0 +1,5 @@
+public enum FaceLookEnum
+{
+	LEFT,
+	RIGHT
+}

@@ -1,0 +1,5 @@
+public enum ObstacleTypeEnum
+{
+	UP,
+	DOWN
+}

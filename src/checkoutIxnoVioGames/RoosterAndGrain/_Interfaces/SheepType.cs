@@ -1,0 +1,5 @@
+public enum SheepType
+{
+	WHITE,
+	BLACK
+}
