@@ -75,7 +75,7 @@ public class ZooIntruderGame : GenericMainGameScript<GameObject>
             //revert back
             foreach (FaceLook intruder in movedIntrudersFaceLooks)
             {
-                Transform outerAnimal = intruder.transform.parent.parent;
+                Transform outerAnimal = intruder.transform;
                 outerAnimal.position = new Vector3(intruder.originalPositionX, outerAnimal.position.y, outerAnimal.position.z);
             }
             movedIntrudersFaceLooks.Clear();
