@@ -6,6 +6,13 @@ public static partial class Scenes
     public static void RunningStrutGame()
     {
         var game = Game<global::RunningStrutGame>();
+        // A trigger with a kinematic body, so that what moves through it is seen.
+        GameObject Trigger(GameObject g)
+        {
+            g.GetComponent<BoxCollider2D>().isTrigger = true;
+            g.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            return g;
+        }
         game.gameClips = Clips("hit", "jump", "duck");
         game.puffFX = Fx("puff");
         game.cloudsTransform = Sprite("clouds", null, 0, 4, 0).transform;
@@ -13,8 +20,10 @@ public static partial class Scenes
         game.grassesTransform = Obj("grasses").transform;
         game.cloudsEndPositionX = -6; game.housesEndPositionX = -12; game.grassesEndPositionX = -24;
         game.cloudsMoveDuration = game.housesMoveDuration = game.grassesMoveDuration = 12;
-        game.houseSequences = new[] { Seq("house", game.housesTransform, 0, 1, "red", "blue", "green"), Seq("house", game.housesTransform, 8, 1, "red", "blue", "green") };
-        // A low obstacle (jumped over) and a high one (ducked under) on the running ground.
+        game.houseSequences = new ObjectSequence[2];
+        for (int i = 0; i < 2; i++) game.houseSequences[i] = Seq<ObjectSequence>("house", game.housesTransform, 8 * i, 1, 0, 0, "red", "blue", "green");
+        // On the running ground, a low obstacle at the strut's feet (a jump lifts the body over it) and a high one just
+        // above its head (a jump lifts the body into it; ducking is the animator's, which here only records the state).
         game.obstacleSequences = new ObjectSequence[2];
         for (int i = 0; i < 2; i++)
         {
@@ -35,13 +44,5 @@ public static partial class Scenes
         game.happyFaces = new[] { Sprite("happy", null, -7, 4, 0), Sprite("happy", null, 7, 4, 0) };
         game.sadFaces = new[] { Sprite("sad", null, -7, 4, 0), Sprite("sad", null, 7, 4, 0) };
         foreach (var s in game.sadFaces) s.SetActive(false);
-    }
-
-    // A trigger with a kinematic body, so that what moves through it is seen.
-    static GameObject Trigger(GameObject g)
-    {
-        g.GetComponent<BoxCollider2D>().isTrigger = true;
-        g.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-        return g;
     }
 }
