@@ -28,7 +28,9 @@ public class SquarrelPaintballGameTest
             play.Click(Peeking(play)).Wait(0.1f);
             Assert.Contains("Good!", play.Since());
             Assert.Equal(6 + hit, squarrel.transform.childCount);     // the paint spot it carries
-            Assert.Equal("paint(Clone)", squarrel.transform.GetChild(5 + hit).name);
+            var spot = squarrel.transform.GetChild(5 + hit).gameObject;
+            Assert.Equal("paint(Clone)", spot.name);
+            Assert.True(spot.activeInHierarchy);                       // the hurt face does not hide it
         }
         play.Wait(1.5f);
         Assert.Contains("sound: allPainted", play.Log);

@@ -17,13 +17,17 @@ public class ObjectSequence : MonoBehaviour
     // Serialized, so that a clone keeps its current child.
     [SerializeField] private uint currentChildIndex;
 
-    // The direct children's objects, read from the transform (so it works on prefabs that never woke).
-    public GameObject[] children => transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
+    // The direct children's objects, read from the transform at first use (so it works on prefabs that never woke) and
+    // kept, as Unity keeps a serialized list: an object parented to the sequence later (a paint spot) is not one of them.
+    [SerializeField] private GameObject[] sequenceChildren;
+
+    public GameObject[] children => sequenceChildren != null && sequenceChildren.Length > 0
+        ? sequenceChildren : sequenceChildren = transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
 
     public uint CurrentChildIndex => currentChildIndex;
 
     // The current child, or null when the index is past the last child.
-    public GameObject CurrentChild => currentChildIndex < transform.childCount ? transform.GetChild((int)currentChildIndex).gameObject : null;
+    public GameObject CurrentChild => currentChildIndex < children.Length ? children[currentChildIndex] : null;
 
     public void setCurrentChildIndex(int index)
     {
@@ -43,9 +47,9 @@ public class ObjectSequence : MonoBehaviour
 
     public void setRandomCurrentChildIndex()
     {
-        if (transform.childCount > 0)
+        if (children.Length > 0)
         {
-            setCurrentChildIndex(UnityEngine.Random.Range(0, transform.childCount));
+            setCurrentChildIndex(UnityEngine.Random.Range(0, children.Length));
         }
     }
 
@@ -54,9 +58,9 @@ public class ObjectSequence : MonoBehaviour
 
     private void ShowCurrentChild()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = 0; i < children.Length; i++)
         {
-            var child = transform.GetChild(i).gameObject;
+            var child = children[i];
             if (child.activeSelf != (i == currentChildIndex))
             {
                 child.SetActive(i == currentChildIndex);
