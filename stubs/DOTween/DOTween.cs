@@ -78,7 +78,7 @@ namespace DG.Tweening
                 elapsed = 0;
                 playing = false;
             }
-            else if (!backwards && elapsed >= duration)
+            else if (!backwards && elapsed + 1e-4f >= duration)
             {
                 if (loops >= 0 && ++loopsDone >= loops)
                 {
