@@ -12,17 +12,15 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         [field: SerializeField] public RigidbodyType2D bodyType { get; set; }
-        [field: SerializeField] public float gravityScale { get; set; } = 1f;
         public Vector2 velocity { get; set; }
     }
 
     public abstract class Collider2D : Behaviour
     {
         [field: SerializeField] public bool isTrigger { get; set; }
-        [field: SerializeField] public Vector2 offset { get; set; }
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
-        internal Vector2 center => transform.TransformPoint(offset);
-        public bool OverlapPoint(Vector2 point) => Physics2D.Overlap(this, point, 0.5f * Physics2D.skin);
+        internal Vector2 center => transform.position;
+        public bool OverlapPoint(Vector2 point) => Physics2D.Overlap(this, point, 0, 0.5f * Physics2D.skin);
     }
 
     public class BoxCollider2D : Collider2D
@@ -42,14 +40,12 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
@@ -102,9 +98,7 @@ namespace UnityEngine
             return dx < dy ? (u * (px < 0 ? -1 : 1), dx + r) : (v * (py < 0 ? -1 : 1), dy + r);
         }
 
-        internal static bool Overlap(Collider2D a, Vector2 point, float slack) => Overlap(a, point, 0, slack);
-
-        static bool Overlap(Collider2D a, Vector2 c, float r, float slack) => Penetration(c, r, a).depth > -slack;
+        internal static bool Overlap(Collider2D a, Vector2 c, float r, float slack) => Penetration(c, r, a).depth > -slack;
 
         static bool Overlap(Collider2D a, Collider2D b)
         {
@@ -124,7 +118,7 @@ namespace UnityEngine
         {
             foreach (var body in Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.bodyType == RigidbodyType2D.Dynamic))
             {
-                body.velocity += gravity * (body.gravityScale * dt);
+                body.velocity += gravity * dt;
                 body.transform.position += (Vector3)(body.velocity * dt);
             }
             var all = Colliders();
@@ -168,7 +162,7 @@ namespace UnityEngine
             foreach (var g in targets)
                 foreach (var m in g.components.OfType<MonoBehaviour>().ToList())
                     if (trigger) Messages.Send(m, "OnTriggerEnter2D", other);
-                    else Messages.Send(m, "OnCollisionEnter2D", new Collision2D { collider = other, otherCollider = own });
+                    else Messages.Send(m, "OnCollisionEnter2D", new Collision2D { collider = other });
         }
     }
 }
