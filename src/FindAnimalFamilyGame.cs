@@ -94,6 +94,7 @@ public class FindAnimalFamilyGame : GenericMainGameScript<GameObject>
 
 	IEnumerator ShakeBadFamily (int badFamilyIndex)
 	{
+		canClick = false;
 		float badFamilyBoxPositionX = familyBoxes[badFamilyIndex].transform.position.x;
 		for (int i = 0; i < 3; i++)
 		{

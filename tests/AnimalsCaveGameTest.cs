@@ -7,7 +7,7 @@ public class AnimalsCaveGameTest
     [Fact]
     public void WrongStoneIsBadAndTheSpotAnimalsStoneEachRoundEndsTheGame()
     {
-        var play = new Play("AnimalsCaveGame");
+        var play = new Play("AnimalsCaveGame", seed: 4);
         var stones = new[] { "stone1", "stone2", "stone3" }.Select(Host.Find).ToArray();
         var spot = Play.All<ObjectSequence>().Single(s => s.name == "animalSpot");
         for (int round = 0; round < 3; round++)
@@ -15,6 +15,7 @@ public class AnimalsCaveGameTest
             var right = stones.First(s => s.GetComponentInChildren<ObjectSequence>().CurrentChildIndex == spot.CurrentChildIndex);
             var wrong = stones.First(s => s.GetComponentInChildren<ObjectSequence>().CurrentChildIndex != spot.CurrentChildIndex);
             var asked = spot.CurrentChildIndex;
+            Assert.Equal(3, stones.Select(s => s.GetComponentInChildren<ObjectSequence>().CurrentChildIndex).Distinct().Count());
             play.Since();
             play.Click(wrong).Wait(0.5f);
             Assert.Equal("sound: bad\nBad!\n", play.Since());

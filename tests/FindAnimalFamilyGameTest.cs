@@ -15,8 +15,8 @@ public class FindAnimalFamilyGameTest
             var right = boxes.Single(b => b.GetComponentInChildren<ObjectSequence>().CurrentChildIndex == animal.CurrentChildIndex);
             var asked = animal.CurrentChildIndex;
             play.Since();
-            play.Click(boxes.First(b => b != right)).Wait(1);
-            Assert.Equal("Bad\nsound: bad\n", play.Since());
+            play.Click(boxes.First(b => b != right)).Click(right).Wait(1);
+            Assert.Equal("Bad\nsound: bad\n", play.Since()); // the shake holds clicks
             Assert.Equal(asked, animal.CurrentChildIndex);
             play.Click(right).Wait(5);
             Assert.StartsWith("Good\nsound: good\n", play.Since());

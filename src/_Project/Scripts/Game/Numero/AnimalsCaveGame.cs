@@ -73,7 +73,7 @@ public class AnimalsCaveGame : GenericMainGameScript<GameObject>
         int correctIndex = spotAnimalRandomnes.getRandom();
         animalsSpot.setCurrentChildIndex(correctIndex);
 
-        if (animalRandomnes.randomRule.getNumbersLeft() <= 1) animalRandomnes.randomRule.Reset();
+        if (animalRandomnes.randomRule.getNumbersLeft() <= 2) animalRandomnes.randomRule.Reset();
         animalRandomnes.randomRule.addBlock(correctIndex);
         var rndIndex = new []
         {
