@@ -1,6 +1,5 @@
 // Stand-in for the maker's EduUtils framework: mouse, collider and particle-effect events.
 using System.Collections.Generic;
-using System.Linq;
 using EduUtils.Visual;
 using UnityEngine;
 
@@ -99,11 +98,9 @@ namespace EduUtils.Events
                 return null;
             }
             Vector3 point = cam.ScreenToWorldPoint(Input.mousePosition);
-            return Physics2D.OverlapPointAll(new Vector2(point.x, point.y)).Where(c => c.enabled && c.gameObject.activeInHierarchy)
-                .Select((c, i) => (c, i)).OrderBy(p => Order(p.c.transform)).ThenBy(p => p.i).Select(p => p.c.gameObject).LastOrDefault();
+            var hit = Physics2D.Raycast(new Vector2(point.x, point.y), Vector2.zero).collider;
+            return hit != null ? hit.gameObject : null;
         }
-
-        private static int Order(Transform t) => t == null ? int.MinValue : t.GetComponent<SpriteRenderer>() is SpriteRenderer r ? r.sortingOrder : Order(t.parent);
 
         // To the enabled MouseEventSystems on the object, then the enabled SequenceMouseEvents on it and its parents.
         private static void Send(GameObject target, MouseEventType type)

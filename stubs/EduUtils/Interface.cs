@@ -7,25 +7,23 @@ namespace EduUtils.Interface
     // Base of every game script; no Awake, Start or Update of its own (the games declare theirs).
     public class GenericMainGameScript<T> : MonoBehaviour
     {
-        private List<T> badAnswers;
-
-        private List<T> BadAnswers => badAnswers ?? (badAnswers = new List<T>());
+        private readonly List<T> badAnswers = new List<T>();
 
         // True when the answer was not registered since the last ResetBadAnswers().
-        public bool IsUniqueBadAnswer(T answer) => !BadAnswers.Contains(answer);
+        public bool IsUniqueBadAnswer(T answer) => !badAnswers.Contains(answer);
 
         // Registers the answer; answers whether it was new.
         public bool RegisterBadAnswer(T answer)
         {
-            if (BadAnswers.Contains(answer))
+            if (badAnswers.Contains(answer))
             {
                 return false;
             }
-            BadAnswers.Add(answer);
+            badAnswers.Add(answer);
             return true;
         }
 
-        public void ResetBadAnswers() => BadAnswers.Clear();
+        public void ResetBadAnswers() => badAnswers.Clear();
 
         // Ends the game: reports the result and stops the game script.
         public void die(int result)

@@ -1,7 +1,7 @@
 // Stand-in for the maker's EduUtils framework: object sequences and the particle-effect cleaner.
 using System;
-using System.Linq;
 using EduUtils.Events;
+using EduUtils.GameUtil;
 using UnityEngine;
 
 namespace EduUtils.Visual
@@ -22,7 +22,7 @@ namespace EduUtils.Visual
         [SerializeField] private GameObject[] sequenceChildren;
 
         public GameObject[] children => sequenceChildren != null && sequenceChildren.Length > 0
-            ? sequenceChildren : sequenceChildren = transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
+            ? sequenceChildren : sequenceChildren = transform.GetChildrenAsGameObjects();
 
         public uint CurrentChildIndex => currentChildIndex;
 
