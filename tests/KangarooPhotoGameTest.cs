@@ -5,13 +5,24 @@ public class KangarooPhotoGameTest
 {
     static Kangaroo Up() => Play.All<Kangaroo>().FirstOrDefault(k => k.isInCorrectPosition);
 
+    static void WaitUntil(Play play, bool up)
+    {
+        for (int t = 0; t < 100 && (Up() != null) != up; t++) play.Wait(0.1f);
+    }
+
     [Fact]
     public void AClickOnAHiddenKangarooIsBadAndAPhotoOfEachRaisedOneEndsTheGame()
     {
         var play = new Play("KangarooPhotoGame");
         for (int photo = 0; photo < 3; photo++)
         {
-            for (int t = 0; t < 100 && Up() == null; t++) play.Wait(0.1f);
+            if (photo == 0)
+                for (int shown = 0; shown < 2; shown++)     // two shows pass: the photo ends the draw's round
+                {
+                    WaitUntil(play, true);
+                    WaitUntil(play, false);
+                }
+            WaitUntil(play, true);
             var up = Up();
             Assert.NotNull(up);
             if (photo == 0)
@@ -22,8 +33,13 @@ public class KangarooPhotoGameTest
                 Assert.Contains("Bad!\nsound: bad", play.Since());
                 Assert.True(up.isInCorrectPosition);
             }
-            play.Click(up.smallGangaroo.CurrentChild).Wait(4);
+            play.Click(up.smallGangaroo.CurrentChild);
             Assert.Contains("GOOD!", play.Since());
+            for (int t = 0; t < 60; t++)       // with seed 1 the next round shows the photographed one again
+            {
+                play.Wait(0.1f);
+                Assert.True(Play.All<Kangaroo>().Count(k => k.isActive) <= 1);
+            }
             Assert.Equal(photo + 1, Play.All<EduUtils.Visual.ObjectSequence>().Count(s => s.name == "photo(Clone)"));
         }
         play.Ended();

@@ -27,7 +27,7 @@ public class RabbitCountCarrotsTest
             play.Click(right.gameObject).Wait(2);
             said = play.Since();
             Assert.Contains("GOOD!", said);
-            Assert.Equal(0, right.transform.childCount);
+            Assert.DoesNotContain(right.GetComponentsInChildren<Transform>(), t => t.name == "carrot");
         }
         play.Ended();
     }

@@ -7,7 +7,8 @@ public class ShellsGameTest
     [Fact]
     public void WrongShellTurnsGrayAndTheGoodShellEachRoundEndsTheGame()
     {
-        var play = new Play("ShellsGame");
+        var play = new Play("ShellsGame").Do("wait", "wait soon");    // no number: the commands are shown
+        Assert.Equal(2, play.Since().Split("commands:").Length - 1);
         for (int round = 0; round < 3; round++)
         {
             var shells = Play.All<ObjectSequence>().Where(s => s.name == "shell(Clone)").ToArray();

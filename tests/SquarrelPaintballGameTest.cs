@@ -23,6 +23,9 @@ public class SquarrelPaintballGameTest
         Assert.Contains("Bad!", play.Since());
         Assert.InRange(squarrel.GetComponent<ObjectSequence>().CurrentChildIndex, 1u, 2u);
         Assert.Equal(6, squarrel.transform.childCount);
+        Peeking(play);
+        play.Click(Host.Find("hill"));                 // a hiding place is a miss too
+        Assert.Contains("Bad!", play.Since());
         for (int hit = 1; hit <= 3; hit++)
         {
             play.Click(Peeking(play)).Wait(0.1f);

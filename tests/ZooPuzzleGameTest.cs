@@ -26,11 +26,15 @@ public class ZooPuzzleGameTest
                 Assert.Equal(0, Alpha(wrong));
                 Assert.True(pieces[0].gameObject.activeSelf);
             }
-            foreach (var piece in pieces)
+            for (int i = 0; i < pieces.Length; i++)
             {
-                if (level > 0 || piece != pieces[0]) play.Click(piece.CurrentChild);
-                play.Click(SlotOf(piece).CurrentChild).Wait(0.6f);
+                var piece = pieces[i];
+                if (level > 0) play.Click(piece.CurrentChild);
+                play.Click(SlotOf(piece).CurrentChild).Wait(0.2f);
+                if (level == 0 && i + 1 < pieces.Length) play.Click(pieces[i + 1].CurrentChild);   // during the fade
+                play.Wait(0.4f);
                 Assert.Equal(1, Alpha(SlotOf(piece)));
+                Assert.False(piece.gameObject.activeSelf);
             }
             Assert.EndsWith("_move", game.animalSequence.CurrentChild.GetComponent<Animator>().state);
             play.Wait(5);

@@ -33,7 +33,9 @@ public static class Host
         switch (words[0])
         {
             case "wait":
-                Engine.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+                if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds))
+                    goto default;
+                Engine.Run(seconds);
                 break;
             case "list":
                 foreach (var (path, g) in Paths()) Console.WriteLine(Describe(path, g));

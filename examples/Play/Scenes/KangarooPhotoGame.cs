@@ -44,7 +44,7 @@ public static partial class Scenes
             game.smallPhotosTransform[i] = Obj("strip" + (i + 1), null, 6 + 1.2f * i, 4.5f).transform;
             game.smallPhotosTransform[i].localScale = new Vector3(0.3f, 0.3f, 1);
         }
-        game.simlationDuration = 2;
+        game.simlationDuration = 3;
         game.photoVisibleTime = 2.5f;
     }
 }

@@ -8,13 +8,13 @@ public static partial class Scenes
         var game = Game<global::SquarrelPaintballGame>();
         game.gameClips = Clips("paintHit", "laugh", "allPainted");
         game.starsFX = Fx("stars");
-        // Hiding places (the third is the hill) without colliders: only the squirrel answers a click. Each holds
+        // Hiding places (the third is the hill), their colliders below where the squirrel peeks out. Each holds
         // its hiding spots; a spot's first child is where the squirrel peeks out.
         string[] places = { "bush", "tree", "hill" };
         game.hidingPlaceTransforms = new Transform[3];
         for (int i = 0; i < 3; i++)
         {
-            var place = Sprite(places[i], null, 6 * i - 6, -2, 0);
+            var place = Sprite(places[i], null, 6 * i - 6, -2, 2, 1);
             place.GetComponent<SpriteRenderer>().sortingLayerName = "foreground" + (i + 1);
             for (int s = 0; s < 2; s++) Obj("peek", Obj("spot", place.transform, s - 0.5f, 0).transform, 0, 1.5f);
             game.hidingPlaceTransforms[i] = place.transform;

@@ -55,6 +55,7 @@ public class Kangaroo : MonoBehaviour
     {
         visibleDuration = duration;
         kangarooHead.setCurrentChildIndex(1);
+        DoKill();
         coroutine = StartCoroutine(Show());
     }
 

@@ -173,10 +173,12 @@ public class ZooPuzzleGame : GenericMainGameScript<int> {
             SpriteRenderer pieceRenderer = selectedPiece.CurrentChild.GetComponent<SpriteRenderer>();
             pieceRenderer.sortingOrder = pieceRenderer.sortingOrder + 1;
 
+            ObjectSequence placedPiece = selectedPiece;
             pieceRenderer.DOFade(0, .5f).OnComplete(() =>
             {
-                selectedPiece.gameObject.SetActive(false);
-                selectedPiece = null;
+                placedPiece.gameObject.SetActive(false);
+                if (selectedPiece == placedPiece)
+                    selectedPiece = null;
             });
 
             if (overlay)

@@ -74,7 +74,7 @@ public class RabbitCountCarrots : GenericMainGameScript<uint>
                 gameClipsList[0].Play ();
                 rabbitHead.setCurrentChildIndex(1);
                 Instantiate(starsFX, target.transform.position, transform.rotation);
-                Transform[] carrots = target.GetComponentsInChildren<Transform>(true).Where(e => e.name == CARROT_NAME).ToArray();
+                Transform[] carrots = target.GetComponentsInChildren<Transform>(true).Where(e => e.name == CARROT_NAME && e.gameObject.activeSelf).ToArray();
                 StartCoroutine(DoRabbitAnim(carrots));
             }
             else

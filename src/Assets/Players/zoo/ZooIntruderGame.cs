@@ -113,6 +113,7 @@ public class ZooIntruderGame : GenericMainGameScript<GameObject>
             animalSequence.setCurrentChildIndex((i < _intruderCount) ? intruderAnimalRandom.getRandom() : normalAnimalRandom.getRandom()); //set the animals to the random animals we created above(intruderAnimalRandom and normalAnimalRandom/
 
             //add the event on animal
+            animalSequence.CurrentChild.GetOrAddComponent<EduUtils.Events.MouseEventSystem>().MouseEvent -= OnAnimalCLick;
             animalSequence.CurrentChild.GetOrAddComponent<EduUtils.Events.MouseEventSystem>().MouseEvent += OnAnimalCLick;
         }
         intruderFound = 0;

@@ -85,6 +85,8 @@ public class AnimalYardGame : GenericMainGameScript<string>
             bigYardAnimals[i].animalChild.setCurrentChildIndex(BigAnimalRandomnes.getRandom());
             smallYardAnimals[i].animalChild.setCurrentChildIndex(SmallAnimalRandomnes.getRandom());
 
+            bigYardAnimals[i].OnClick -= AnimalYardGame_OnClick;
+            smallYardAnimals[i].OnClick -= AnimalYardGame_OnClick;
             bigYardAnimals[i].OnClick += AnimalYardGame_OnClick;
             smallYardAnimals[i].OnClick += AnimalYardGame_OnClick;
 
@@ -215,6 +217,7 @@ public class ClickableAnimal : ObjectSequence
     void AnimalChild_CurrentChildChanged(ObjectSequence target,uint index)
     {
         selectedAnimal = target;
+        target.CurrentChild.GetComponent<ObjectSequence>().CurrentChild.GetOrAddComponent<MouseEventSystem>().MouseEvent -= OnAnimalClick;
         target.CurrentChild.GetComponent<ObjectSequence>().CurrentChild.GetOrAddComponent<MouseEventSystem>().MouseEvent += OnAnimalClick;
         _name = target.CurrentChild.name;
 

@@ -132,7 +132,6 @@ public class SquarrelPaintballGame : GenericMainGameScript<string>
                         return;
                     }
                 }
-                else
                 {
                     Debug.Log("Bad!");
                     gameClipsList[1].Play();
