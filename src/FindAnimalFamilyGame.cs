@@ -60,7 +60,7 @@ public class FindAnimalFamilyGame : GenericMainGameScript<GameObject>
 
 	void FamilyBoxClicked (GameObject target, MouseEventType type)
 	{
-		if (type == MouseEventType.CLICK_UP && canClick)
+		if (type == MouseEventType.CLICK && canClick)
 		{
 			if (target == familyBoxes [correctFamilyIndex])
 			{

@@ -87,7 +87,7 @@ public class ShellsGame : GenericMainGameScript<ObjectSequence>
 
 	void OnShellClick (GameObject target, MouseEventType type)
 	{
-		if ((type == MouseEventType.CLICK_UP) && canClick)
+		if ((type == MouseEventType.CLICK) && canClick)
 		{
 			ObjectSequence os = target.transform.root.GetComponent<ObjectSequence> ();
 			if (os.CurrentChildIndex == goodSheelIndex)

@@ -5,17 +5,12 @@ using UnityEngine;
 
 namespace EduUtils.Events
 {
-    // Each game names the click its own way: those names are one value.
     public enum MouseEventType
     {
         ENTER,
         OVER,
         EXIT,
-        CLICK,
-        CLICKED = CLICK,
-        CLICK_UP = CLICK,
-        MOUSE_CLICK = CLICK,
-        OnMouseClick = CLICK
+        CLICK
     }
 
     // Raises MouseEvent for the mouse on its own object.

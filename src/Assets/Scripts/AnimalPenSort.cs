@@ -61,7 +61,7 @@ public class AnimalPenSort : GenericMainGameScript<GameObject> {
 
     void OnSideClick(GameObject target, MouseEventType type)
     {
-        if(type==MouseEventType.MOUSE_CLICK)
+        if(type==MouseEventType.CLICK)
         {
             if(canClick)
             {

@@ -84,7 +84,7 @@ public class KangarooPhotoGame : GenericMainGameScript<Kangaroo> {
 
     void OnKangarooClick(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.MOUSE_CLICK)
+        if (type == MouseEventType.CLICK)
         {
             if (canClick)
             {

@@ -16,7 +16,7 @@ public class PuzzlePiece : ObjectSequence
 
     void OnSlotClick(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.MOUSE_CLICK)
+        if (type == MouseEventType.CLICK)
             PieceClicked?.Invoke(this);
     }
 

@@ -234,7 +234,7 @@ public class ZooPuzzleGame : GenericMainGameScript<int> {
 
     void OnPieceClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MOUSE_CLICK)
+        if (type == MouseEventType.CLICK)
         {
             if(canClick)
             {

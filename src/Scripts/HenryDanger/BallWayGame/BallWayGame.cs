@@ -83,7 +83,7 @@ public class BallWayGame : GenericMainGameScript<string>
 
     void DoRelisten(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.OnMouseClick)
+        if (type == MouseEventType.CLICK)
         {
             var clip = shapeClipsList[currentShapeIndex];
             if (!sManager.IsPlaying(clip))
@@ -96,7 +96,7 @@ public class BallWayGame : GenericMainGameScript<string>
 
     void OnShapeClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.OnMouseClick)
+        if (type == MouseEventType.CLICK)
         {
             if (canClick)
             {

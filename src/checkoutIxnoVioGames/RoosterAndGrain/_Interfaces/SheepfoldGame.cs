@@ -73,7 +73,7 @@ public class SheepfoldGame : GenericMainGameScript<System.Collections.Generic.Li
 	}
 
 	private void DoRelisten (GameObject target, MouseEventType type) {
-		if (type == MouseEventType.CLICKED && canClick == true) {
+		if (type == MouseEventType.CLICK && canClick == true) {
 			PlaySound ();
 		}
 	}
@@ -102,7 +102,7 @@ public class SheepfoldGame : GenericMainGameScript<System.Collections.Generic.Li
 	}
 
 	private void DoCheck(GameObject target, MouseEventType type) {		
-		if (type == MouseEventType.CLICKED && canClick == true && clickedSheeps.Count > 0) {
+		if (type == MouseEventType.CLICK && canClick == true && clickedSheeps.Count > 0) {
 
 			if (clickedSheeps.All (e => e.type == currentSheepType) && clickedSheeps.Count() == currentDefinition.sheepCount ) {
 				canClick = false;
@@ -185,7 +185,7 @@ public class SheepfoldGame : GenericMainGameScript<System.Collections.Generic.Li
 	}
 
 	private void OnSheepClick(GameObject target, MouseEventType type) {
-		if (type == MouseEventType.CLICKED && canClick == true) {
+		if (type == MouseEventType.CLICK && canClick == true) {
 
 			Sheep sheep = target.transform.root.GetComponent<Sheep> ();
 

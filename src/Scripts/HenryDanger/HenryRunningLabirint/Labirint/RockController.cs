@@ -47,7 +47,7 @@ public class RockController : MonoBehaviour
 
     void OnArrowClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.OnMouseClick)
+        if (type == MouseEventType.CLICK)
         {
             Move((Direction) Array.IndexOf(_arrows, target));
             ArrowClick();

@@ -43,7 +43,7 @@ public class RockLabirintGame : GenericMainGameScript<int>
 
 	void DoReload(GameObject target, MouseEventType type)
 	{
-		if (type == MouseEventType.OnMouseClick)
+		if (type == MouseEventType.CLICK)
 		{
 			if (canClick)
 			{

@@ -60,7 +60,7 @@ public class EatBananasGame : GenericMainGameScript<GameObject>
 
 	private void DoRelisten(GameObject target, MouseEventType type)
 	{
-		if (type == MouseEventType.OnMouseClick)
+		if (type == MouseEventType.CLICK)
 		{
 			if (canClick)
 			{
@@ -153,7 +153,7 @@ public class EatBananasGame : GenericMainGameScript<GameObject>
 
 	void BananaClicked(GameObject target, MouseEventType type)
     {
-		if (type == MouseEventType.OnMouseClick)
+		if (type == MouseEventType.CLICK)
 		{
 			if (canClick)
 			{
