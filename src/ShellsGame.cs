@@ -53,7 +53,7 @@ public class ShellsGame : GenericMainGameScript<ObjectSequence>
 		{
 			canClick = true;
 		}
-		if (state == FadeState.FADein)
+		if (state == FadeState.VISIBLE)
 		{
 			foreach (ObjectSequence os in shellsList)
 			{

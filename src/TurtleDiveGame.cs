@@ -82,7 +82,7 @@ public class TurtleDiveGame : GenericMainGameScript<uint>
 		{
 			canClick = true;
 		}
-		if (state == FadeState.FADein)
+		if (state == FadeState.VISIBLE)
 		{
 			BgMoveBack ();
 		}

@@ -6,10 +6,7 @@ namespace EduUtils.Visual.FadeScreen
     public enum FadeState
     {
         INVISIBLE,
-        VISIBLE,
-        FADein = VISIBLE,
-        FULL = VISIBLE,
-        REVEALED = VISIBLE
+        VISIBLE
     }
 
     public class FadeScreen : MonoBehaviour

@@ -69,7 +69,7 @@ public class ZooPuzzleGame : GenericMainGameScript<int> {
             return;
         }
 
-        if (state == FadeState.FULL)
+        if (state == FadeState.VISIBLE)
             RenderLevel();
     }
 

@@ -72,7 +72,7 @@ public class CalvesSortGame : GenericMainGameScript<uint>
     {
         if (state == EduUtils.Visual.FadeScreen.FadeState.INVISIBLE)
             canClick = true;
-        else if(state == EduUtils.Visual.FadeScreen.FadeState.REVEALED)
+        else if(state == EduUtils.Visual.FadeScreen.FadeState.VISIBLE)
             DoAsk();
     }
 

@@ -70,7 +70,7 @@ public class ZooIntruderGame : GenericMainGameScript<GameObject>
     {
         if (state == FadeState.INVISIBLE)
             canClick = true;
-        else if (state == FadeState.REVEALED)
+        else if (state == FadeState.VISIBLE)
         {
             //revert back
             foreach (FaceLook intruder in movedIntrudersFaceLooks)
