@@ -137,9 +137,9 @@ namespace EduUtils.Events
     // A particle effect that says when it has played.
     public class ParticleSystemEvent : MonoBehaviour
     {
-        public delegate void ParticlySystemDoneDelegate(ParticleSystemEvent target);
+        public delegate void ParticleSystemDoneDelegate(ParticleSystemEvent target);
 
-        public event ParticlySystemDoneDelegate ParticleSystemDone;
+        public event ParticleSystemDoneDelegate ParticleSystemDone;
 
         protected void RaiseParticleSystemDone() => ParticleSystemDone?.Invoke(this);
     }

@@ -123,7 +123,7 @@ public class RoosterGrainGame : GenericMainGameScript<string>
 		if (other.tag == "rooster") {
 			Destroy (_grain.gameObject);
 			rooster.setCurrentChildIndex (3);
-			ParticleSystemCleaner ps = Instantiate (starsFX, rooster.transform.position, Quaternion.identity) as ParticleSystemCleaner;
+			ParticleSystemCleaner ps = Instantiate (starsFX, rooster.transform.position, Quaternion.identity);
 			ps.ParticleSystemDone += Continue;
 			goodFXSoundclip.Play ();
 		} else if (other.tag == "destroyer_wall") {

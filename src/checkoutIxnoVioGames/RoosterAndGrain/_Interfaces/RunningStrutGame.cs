@@ -107,8 +107,8 @@ public class RunningStrutGame : GenericMainGameScript<uint> {
 	private void StrutBodyEntered(ColliderEventSystem eventTarget, Collider2D other) {
 		if (other.tag == "obstacle") {
 			other.gameObject.SetActive (false);
-			ParticleSystemCleaner ps = Instantiate (puffFX, other.transform.position, transform.rotation) as ParticleSystemCleaner;
-			ps.ParticleSystemDone += new EduUtils.Events.ParticleSystemEvent.ParticlySystemDoneDelegate(Puff_ParticleSystemDone);
+			ParticleSystemCleaner ps = Instantiate (puffFX, other.transform.position, transform.rotation);
+			ps.ParticleSystemDone += Puff_ParticleSystemDone;
 			gameClipsList [0].Play ();
 			ShowHappyFace (false);
 		}

@@ -113,7 +113,7 @@ public class SheepfoldGame : GenericMainGameScript<System.Collections.Generic.Li
 					s.ShowBorder (false);
 					s.DoAction ((int) s.CurrentChild.GetComponent<ObjectSequence> ().CurrentChildIndex);
 				}
-				ParticleSystemCleaner ps = Instantiate (starsFX, Vector3.zero, transform.rotation) as ParticleSystemCleaner;
+				ParticleSystemCleaner ps = Instantiate (starsFX, Vector3.zero, transform.rotation);
 				ps.ParticleSystemDone += SheepfoldGame_ParticleSystemDone;
 
 			} else {

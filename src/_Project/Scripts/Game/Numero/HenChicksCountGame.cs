@@ -103,7 +103,7 @@ public class HenChicksCountGame : GenericMainGameScript<string>
                 gameClipsList[0].Play();
                 hen.setCurrentChildIndex(_HAPPY);
 
-                ParticleSystemCleaner stars = Instantiate(starsFX, Vector3.zero, Quaternion.identity);
+                Instantiate(starsFX, Vector3.zero, Quaternion.identity);
 
                 StartCoroutine(DoGoodAnim());
             }
