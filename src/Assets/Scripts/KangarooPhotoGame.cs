@@ -88,14 +88,14 @@ public class KangarooPhotoGame : GenericMainGameScript<Kangaroo> {
         {
             if (canClick)
             {
-                Kangaroo na = target.CurrentChild.GetComponent<Kangaroo>();
-                if (na.isActive && na.isInCorrectPosition)
+                Kangaroo clickedKangaroo = target.CurrentChild.GetComponent<Kangaroo>();
+                if (clickedKangaroo.isActive && clickedKangaroo.isInCorrectPosition)
                 {
-                    na.ChangeHead();
+                    clickedKangaroo.ChangeHead();
                     canClick = false;
                     _currentPhoto = Instantiate(kanagarooPhotoPrefab, bigPhotos[Array.IndexOf(kangaroo, target)].position, transform.rotation);
 
-                    int ind = (int)na.GetComponent<ObjectSequence>().CurrentChildIndex;
+                    int ind = (int)clickedKangaroo.GetComponent<ObjectSequence>().CurrentChildIndex;
                     _currentPhoto.setCurrentChildIndex(ind);
                     _currentPhoto.CurrentChild.GetComponent<ObjectSequence>().setCurrentChildIndex(target.CurrentChildIndex);
                     _currentPhoto.transform.DOScale(1, .5f).From(1.5f).OnComplete(PhotoMakeDone);
@@ -109,10 +109,10 @@ public class KangarooPhotoGame : GenericMainGameScript<Kangaroo> {
                 }
                 else
                 {
-                    if (IsUniqueBadAnswer(na))
+                    if (IsUniqueBadAnswer(clickedKangaroo))
                     {
                         Debug.Log("Bad!");
-                        RegisterBadAnswer(na);
+                        RegisterBadAnswer(clickedKangaroo);
 
                         badFXSoundclip.Play();
                     }

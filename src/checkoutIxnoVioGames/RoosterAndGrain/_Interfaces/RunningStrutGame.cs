@@ -73,8 +73,8 @@ public class RunningStrutGame : GenericMainGameScript<uint> {
 		}
 
 		//assigning children of the obstcale of the types defined in prefab
-		obstacleUpRandomizer = new Randomizer(GetObstacleChildrenCount (ObstacleTypeEnum.UP), true);
-		obstacleDownRandomizer = new Randomizer(GetObstacleChildrenCount (ObstacleTypeEnum.DOWN), true);
+		obstacleUpRandomizer = new Randomizer(GetObstacleChildren (ObstacleTypeEnum.UP), true);
+		obstacleDownRandomizer = new Randomizer(GetObstacleChildren (ObstacleTypeEnum.DOWN), true);
 		int prevUp = -1, prevDown = -1;
 		foreach (ObjectSequence seq in obstacleSequences) {
 			int up, down;
@@ -134,7 +134,7 @@ public class RunningStrutGame : GenericMainGameScript<uint> {
 		}
 	}
 
-	private GameObject[] GetObstacleChildrenCount(ObstacleTypeEnum obstacleType) {
+	private GameObject[] GetObstacleChildren(ObstacleTypeEnum obstacleType) {
 		for (int i = 0; i < obstacleSequences.Length; i++) {
 			if (obstacleSequences[i].gameObject.GetComponent<ObstacleType>().obstacleType == obstacleType) {
 				return obstacleSequences [i].children;
