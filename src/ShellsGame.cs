@@ -70,7 +70,7 @@ public class ShellsGame : GenericMainGameScript<ObjectSequence>
 		otherShellRandom.randomRule.addBlock(goodSheelIndex);
 		int otherShell = otherShellRandom.getRandom();
 
-		int[] shellsIndexes = new int[]{ 0, otherShell, otherShell, otherShell };
+		int[] shellsIndexes = new int[]{ goodSheelIndex, otherShell, otherShell, otherShell };
 		ArrayUtils.randomize (ref shellsIndexes);
 
 		for (int j = 0; j < shellsIndexes.Length; j++) 

@@ -80,7 +80,7 @@ public class HenChicksCountGame : GenericMainGameScript<string>
             foreach (Chicken chic in chickenList)
                 Destroy(chic.gameObject);
 
-            hen.setCurrentChildIndex(0);
+            hen.setCurrentChildIndex(_SLEEPING);
             // this is meant to be a kind of robust restart after the last complition of game
             // should not be used for regular restart
             StartCoroutine(DoAskRoutine());
