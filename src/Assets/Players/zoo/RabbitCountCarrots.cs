@@ -110,11 +110,7 @@ public class RabbitCountCarrots : GenericMainGameScript<uint>
             int j = i;
             carrots[i].GetComponent<SpriteRenderer>().sortingLayerName = "foreground4"; //change the layer order, so he wont go under the viewport of the rabbit head
             carrots[i].transform.DOScale(0.25f, 0.5f);
-            if (carrots[i].gameObject.activeSelf)
-            {
-				
-                gameClipsList[2].Play ();
-            }
+            gameClipsList[2].Play ();
             //the coroutine will wait until the carrots is jumped in the rabbit mouth
             yield return carrots[i].DOJump(destination.position, 5, 1, 0.5f).SetEase(Ease.Linear).WaitForCompletion();
             Destroy(carrots[j].gameObject);
